@@ -19,7 +19,7 @@ public class ComposeCoSelectCar : ComposeComponent
     public override void Activate()
     {
         CarsSelector selector = FindObjectOfType<CarsSelector>();
-        PlayerPrefs.SetInt("GameSelectedCar", selector.SelectedCarIndex);
+        PlayerPrefs.SetInt("SelectedCarId", selector.SelectedCarIndex);
         PlayerPrefs.Save();
         SceneManager.LoadScene("SceneGame");
     }

@@ -4,8 +4,8 @@
  * police cooldown. Start then activates only the car whose Id matches the saved selection and
  * raises OnPlayerCarLoaded, so listeners must subscribe in their Awake. Update runs the police
  * cooldown down to zero, and callers use CanSpawnPolice and ResetSpawnPoliceTimer to consume it.
- * PauseAudio records and pauses every playing non-music source, and PlayPausedAudio replays that
- * recorded list, so it must come after PauseAudio.
+ * PauseAudio records and pauses every playing non-music source, and PlayPausedAudio resumes those
+ * it paused, so it must come after PauseAudio.
  */
 using UnityEngine;
 
@@ -129,10 +129,9 @@ public class GameManager : MonoBehaviour
         {
             BackgroundMusicAudioSource bt = _allAs[i].GetComponent<BackgroundMusicAudioSource>();
 
-            // Replays every recorded non-music source, including those that were not playing when
-            // PauseAudio ran.
+            // UnPause resumes only the sources that PauseAudio paused.
             if (bt==null)
-                _allAs[i].Play();
+                _allAs[i].UnPause();
         }
     }
 

@@ -24,7 +24,7 @@ public class MusicPlayerElement : MonoBehaviour
         Destroy(gameObject, audioClip.length);
         myTransform = gameObject.transform;
 
-        ChangeAudioState(false);
+        ChangeAudioState(player.AudioEnabled);
 
         player.AudioStateChanged += ChangeAudioState;
     }

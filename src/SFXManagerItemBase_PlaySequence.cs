@@ -8,6 +8,7 @@ public class SFXManagerItemBase_PlaySequence : SFXManagerItemBase
 
     public void Activate(PlayAudioType soundType,AudioClip[] clips, float delay, Action finishAction = null)
     {
+        _playAudioType = soundType;
         StartCoroutine(ActivateCoroutine(clips, delay, finishAction));
        
     }

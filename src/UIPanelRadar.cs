@@ -83,6 +83,7 @@ public class UIPanelRadar : MonoBehaviour
         {
             if (_posts.Count > 0)
             {
+                SortPostsByDistanceToPlayer();
                 _dist = Vector3.Distance(_selectedCar.transform.position, _posts[0].transform.position);
             }
         }

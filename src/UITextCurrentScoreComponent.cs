@@ -24,9 +24,9 @@ public class UITextCurrentScoreComponent : ComposeComponent
     /// </summary>
     public override void Activate()
    {
-        if (PlayerPrefs.HasKey("GameCurrentScores"))
+        if (PlayerPrefs.HasKey("GameCurScores"))
         {
-            _text.text = PlayerPrefs.GetInt("GameCurrentScores").ToString();
+            _text.text = PlayerPrefs.GetInt("GameCurScores").ToString();
         }
         else
         {

@@ -41,6 +41,18 @@ public class SfxManagerTests : HostTest
     }
 
     [Fact]
+    public void MusicSequenceFollowsTheMusicVolume()
+    {
+        var sfx = SFXManager.Instance;
+        sfx.SetMusicVolume(0.25f);
+        var finished = false;
+        sfx.PlayAudioSequence(PlayAudioType.Music, new[] { Clip(0.5f), Clip(0.5f) }, 0f, 0f, () => finished = true);
+        Assert.Equal(0.25f, GameObject.Find("Sound - Clip").GetComponent<AudioSource>().volume);
+        Frames(70);
+        Assert.True(finished);
+    }
+
+    [Fact]
     public void VolumeIsClampedAndZeroMutes()
     {
         var sfx = SFXManager.Instance;

@@ -29,5 +29,20 @@ public abstract class HostTest : IDisposable
     protected static void Frames(int count) => Run("frames " + count);
     protected static GameObject Find(string name) => GameObject.Find(name);
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+    protected static void StartIn(int scene)
+    {
+        Host.Load(scene);
+        Frames(1);
+    }
+
+    protected static void NewStart(int scene)
+    {
+        Host.Reset();
+        Scenes.Register();
+        StartIn(scene);
+    }
+
+    protected static string TextOf(string name) => Find(name).GetComponent<UnityEngine.UI.Text>().text;
+    protected static CarInfo Car => GameManager.Instance.SelectedCar;
     protected static AudioClip Clip(float seconds) => AudioClip.Create("Clip", (int)(seconds * 1000), 1, 1000, false);
 }

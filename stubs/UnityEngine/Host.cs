@@ -64,6 +64,7 @@ namespace UnityEngine
             _sceneToLoad = -1; ActiveScene = default; HasQuit = false; FrameCount = 0;
             Time.timeScale = 1f; Time.time = Time.realtime = Time.deltaTime = 0f;
             Advertisements.Advertisement.isInitialized = false;
+            Advertisements.Advertisement.Answer = Advertisements.ShowResult.Finished;
         }
 
         /// <summary>One frame: input, Start, physics, the UI event, Update, coroutines, Invoke, Destroy, a scene load.</summary>
