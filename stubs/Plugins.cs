@@ -126,7 +126,7 @@ namespace UnityStandardAssets.Vehicles.Car
 }
 
 /// <summary>
-/// The video plug-in: Play shows the first frame on the next Update and ends when VideoLength seconds have played.
+/// The video plug-in: the first frame shows in the frame after Play, and a video ends when VideoLength seconds have played.
 /// </summary>
 public class MediaPlayerCtrl : MonoBehaviour
 {
@@ -135,27 +135,33 @@ public class MediaPlayerCtrl : MonoBehaviour
     public float Volume = 1f;
     public event Action OnVideoFirstFrameReady;
     public event Action OnEnd;
-    private int _framesPlayed = -1;
+    private int _playFrame = -1;
+    private bool _firstFrameShown;
     private float _secondsPlayed;
 
     public void Load(string fileName) => m_strFileName = fileName;
 
     public void Play()
     {
-        _framesPlayed = 0;
+        _playFrame = Host.FrameCount;
+        _firstFrameShown = false;
         _secondsPlayed = 0f;
     }
 
-    public void Stop() => _framesPlayed = -1;
+    public void Stop() => _playFrame = -1;
     public void SetVolume(float volume) => Volume = volume;
 
     private void Update()
     {
-        if (_framesPlayed < 0) return;
-        if (++_framesPlayed == 1) OnVideoFirstFrameReady?.Invoke();
+        if (_playFrame < 0 || Host.FrameCount <= _playFrame) return;
+        if (!_firstFrameShown)
+        {
+            _firstFrameShown = true;
+            OnVideoFirstFrameReady?.Invoke();
+        }
         _secondsPlayed += Time.deltaTime;
         if (_secondsPlayed < VideoLength) return;
-        _framesPlayed = -1;
+        _playFrame = -1;
         OnEnd?.Invoke();
     }
 }
