@@ -73,7 +73,6 @@ namespace UnityEngine
     {
         private static readonly System.Random Source = new System.Random();
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : Source.Next(minInclusive, maxExclusive);
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)Source.NextDouble() * (maxInclusive - minInclusive);
         public static float value => (float)Source.NextDouble();
     }
 }
