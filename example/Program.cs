@@ -28,11 +28,11 @@ public static class Program
             case "frames" when int.TryParse(argument, out var count):
                 for (var i = 0; i < count && !Host.HasQuit; i++) Host.Frame();
                 break;
-            case "click" when Active(argument) is GameObject target:
+            case "click" when GameObject.Find(argument) is GameObject target:
                 if (target.GetComponent<Button>() is Button button) Host.Frame(button.onClick.Invoke);
                 else Console.WriteLine(argument + " has no button");
                 break;
-            case "press" when Active(argument) is GameObject target:
+            case "press" when GameObject.Find(argument) is GameObject target:
                 var handlers = target.GetComponents<IPointerDownHandler>();
                 if (handlers.Length == 0) Console.WriteLine(argument + " takes no pointer-down");
                 else Host.Frame(() => Array.ForEach(handlers, h => h.OnPointerDown(new PointerEventData())));
@@ -58,8 +58,6 @@ public static class Program
                 break;
         }
     }
-
-    private static GameObject Active(string name) => GameObject.Find(name);
 
     // Sets the velocity of the selected car, as its controller and the physics would.
     private static bool Drive(string[] xz)

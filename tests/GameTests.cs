@@ -284,7 +284,7 @@ public class GameTests : HostTest
     {
         StartIn(2);
         Run("drive 0 30", "frames 30");
-        Assert.True(Vector3.Distance(Car.transform.position + new Vector3(0f, 3f, -8f), Find("Main Camera").transform.position) < 0.01f);
+        Assert.True(CameraIsOnTheCar());
         Run("tap");
         Assert.True(Find("Top Camera"));
         Assert.Null(Find("Main Camera"));

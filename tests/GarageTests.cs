@@ -77,7 +77,7 @@ public class GarageTests : HostTest
         Assert.Equal("SceneGame", SceneManager.GetActiveScene().name);
         Assert.Equal(1, Car.Id);
         Assert.Equal(new[] { Car }, Object.FindObjectsOfType<CarInfo>());
-        Assert.True(Vector3.Distance(Car.transform.position + new Vector3(0f, 3f, -8f), Find("Main Camera").transform.position) < 0.01f);
+        Assert.True(CameraIsOnTheCar());
     }
 
     [Fact]

@@ -15,6 +15,11 @@ public abstract class HostTest : IDisposable
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
         Console.SetOut(Output);
+        FreshHost();
+    }
+
+    private static void FreshHost()
+    {
         Host.Reset();
         Scenes.Register();
     }
@@ -37,12 +42,13 @@ public abstract class HostTest : IDisposable
 
     protected static void NewStart(int scene)
     {
-        Host.Reset();
-        Scenes.Register();
+        FreshHost();
         StartIn(scene);
     }
 
     protected static string TextOf(string name) => Find(name).GetComponent<UnityEngine.UI.Text>().text;
     protected static CarInfo Car => GameManager.Instance.SelectedCar;
+    protected static bool CameraIsOnTheCar() =>
+        Vector3.Distance(Car.transform.position + new Vector3(0f, 3f, -8f), Find("Main Camera").transform.position) < 0.01f;
     protected static AudioClip Clip(float seconds) => AudioClip.Create("Clip", (int)(seconds * 1000), 1, 1000, false);
 }

@@ -48,7 +48,9 @@ namespace UnityEngine
 
         /// <summary>Every object, depth first from the roots, with its depth.</summary>
         public static IEnumerable<(GameObject obj, int depth)> Hierarchy() =>
-            Objects.Where(g => g.transform.parent == null).ToList().SelectMany(g => Walk(g, 0));
+            Roots().SelectMany(g => Walk(g, 0));
+
+        private static List<GameObject> Roots() => Objects.Where(g => g.transform.parent == null).ToList();
 
         private static IEnumerable<(GameObject, int)> Walk(GameObject g, int depth) =>
             new[] { (g, depth) }.Concat(g.transform.children.ToList().SelectMany(c => Walk(c.gameObject, depth + 1)));
@@ -58,7 +60,7 @@ namespace UnityEngine
         /// <summary>Destroys every object, kept ones too, and clears the host's state: a new start.</summary>
         public static void Reset()
         {
-            foreach (var g in Objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
+            foreach (var g in Roots()) DestroyNow(g);
             StartQueue.Clear(); Routines.Clear(); Invokes.Clear(); Doomed.Clear(); Scenes.Clear(); Resources.Clear();
             Keys.Clear(); NextKeys.Clear(); Tapped = _nextTap = false; _contacts.Clear();
             _sceneToLoad = -1; ActiveScene = default; HasQuit = false; FrameCount = 0;
@@ -327,11 +329,11 @@ namespace UnityEngine
         {
             var bodies = Object.FindObjectsOfType<Rigidbody>();
             foreach (var rb in bodies) rb.transform.position += rb.velocity * Time.deltaTime;
-            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
+            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToDictionary(c => c, Body);
             var now = new HashSet<(Collider, Collider)>();
-            foreach (var a in colliders.Where(c => Body(c) != null))
-                foreach (var b in colliders)
-                    if (a != b && Body(a) != Body(b) && Overlap(a.bounds, b.bounds))
+            foreach (var a in colliders.Keys.Where(c => colliders[c] != null))
+                foreach (var b in colliders.Keys)
+                    if (a != b && colliders[a] != colliders[b] && Overlap(a.bounds, b.bounds))
                         now.Add(a.id < b.id ? (a, b) : (b, a));
             foreach (var (a, b) in now)
             {
@@ -389,7 +391,7 @@ namespace UnityEngine
             if (_sceneToLoad < 0) return;
             var index = _sceneToLoad;
             _sceneToLoad = -1;
-            foreach (var g in Objects.Where(g => g.transform.parent == null && !g.kept).ToList()) DestroyNow(g);
+            foreach (var g in Roots().Where(g => !g.kept)) DestroyNow(g);
             ActiveScene = new Scene { name = Scenes[index].name, buildIndex = index };
             var before = Objects.Count;
             _loading = true;

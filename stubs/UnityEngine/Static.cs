@@ -90,9 +90,11 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Values[key] = value;
         public static bool HasKey(string key) => Values.ContainsKey(key);
 
-        public static void Save() =>
-            File.WriteAllLines(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"),
-                Values.Select(p => $"{p.Key}\t{(p.Value is int ? "i" : "s")}\t{p.Value}"));
+        public static void Save()
+        {
+            var values = Values;
+            File.WriteAllLines(_file, values.Select(p => $"{p.Key}\t{(p.Value is int ? "i" : "s")}\t{p.Value}"));
+        }
     }
 
     public static class Resources
