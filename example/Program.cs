@@ -42,7 +42,7 @@ public static class Program
                 Host.Frame();
                 break;
             case "tap":
-                Host.Tap();
+                Host.Tap(argument != "mouse");
                 Host.Frame();
                 break;
             case "drive" when Drive(argument.Split(' ', StringSplitOptions.RemoveEmptyEntries)):

@@ -20,7 +20,7 @@ public class CamerasSwitcher : MonoBehaviour
 	{
 		if (Input.GetMouseButtonDown(0))
 		{
-			if (!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+			if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
 			{
 				SwitchCameras();
 			}

@@ -91,7 +91,7 @@ public class CarBaseModel : MonoBehaviour
     void OnCollisionEnter(Collision collisionInfo)
     {
         CarTrafficComponent carTc = collisionInfo.transform.GetComponent<CarTrafficComponent>();
-        if (carTc!=null)
+        if (carTc!=null && !_isCrushed)
         {
             CallCarDestroyed();
             _isCrushed = true;

@@ -70,6 +70,6 @@ public class SFXManagerItemBase_PlayLoop : SFXManagerItemBase
 
     public override void Dectivate(float fadeSpeed)
     {
-        base.Dectivate();
+        base.Dectivate(fadeSpeed);
     }
 }

@@ -66,8 +66,6 @@ public class TasksManagerItem : MonoBehaviour
             yield return null;
         }
 
-        yield return new WaitForSeconds(taskParams.WorkTime);
-        
         if (OnTaskEnded != null)
         {
             OnTaskEnded();

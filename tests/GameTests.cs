@@ -290,6 +290,8 @@ public class GameTests : HostTest
         Assert.Null(Find("Main Camera"));
         Run("tap");
         Assert.True(Find("Main Camera"));
+        Run("tap mouse");
+        Assert.True(Find("Top Camera"));
     }
 
     [Fact]

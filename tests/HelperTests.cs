@@ -109,11 +109,11 @@ public class TasksManagerTests : HostTest
         task.OnTaskWork += () => work++;
         task.OnTaskEnded += () => ended++;
         task.Activate(new TasksManagerItem.TaskDefaultParams(0f, 0.5f, true));
-        Frames(40);
+        Frames(20);
         Assert.Equal(1, started);
-        Assert.InRange(work, 29, 31);
         Assert.Equal(0, ended);
-        Frames(30);
+        Frames(20);
+        Assert.InRange(work, 29, 31);
         Assert.Equal(1, ended);
         Assert.Empty(TasksManager.Instance.TaskItems);
         Assert.False(task);

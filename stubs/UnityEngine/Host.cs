@@ -25,8 +25,8 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> Resources = new Dictionary<string, Object>();
         internal static readonly HashSet<KeyCode> Keys = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> NextKeys = new HashSet<KeyCode>();
-        internal static bool Tapped;
-        private static bool _nextTap;
+        internal static bool Tapped, Touched;
+        private static bool _nextTap, _nextTouch;
         private static HashSet<(Collider, Collider)> _contacts = new HashSet<(Collider, Collider)>();
         private static int _lastId, _sceneToLoad = -1;
         private static bool _loading;
@@ -37,7 +37,8 @@ namespace UnityEngine
         public static void AddScene(string name, Action build) => Scenes.Add((name, build));
         public static void AddResource(string path, Object resource) => Resources[path] = resource;
         public static void PressKey(KeyCode key) => NextKeys.Add(key);
-        public static void Tap() => _nextTap = true;
+        /// <summary>A tap on the screen: a touch, or a mouse click when touch is false.</summary>
+        public static void Tap(bool touch = true) => (_nextTap, _nextTouch) = (true, touch);
 
         /// <summary>Loads a scene of the build list at once, as the host does at its start.</summary>
         public static void Load(int buildIndex)
@@ -62,7 +63,7 @@ namespace UnityEngine
         {
             foreach (var g in Roots()) DestroyNow(g);
             StartQueue.Clear(); Routines.Clear(); Invokes.Clear(); Doomed.Clear(); Scenes.Clear(); Resources.Clear();
-            Keys.Clear(); NextKeys.Clear(); Tapped = _nextTap = false; _contacts.Clear();
+            Keys.Clear(); NextKeys.Clear(); Tapped = Touched = _nextTap = _nextTouch = false; _contacts.Clear();
             _sceneToLoad = -1; ActiveScene = default; HasQuit = false; FrameCount = 0;
             Time.timeScale = 1f; Time.time = Time.realtime = Time.deltaTime = 0f;
             Advertisements.Advertisement.isInitialized = false;
@@ -74,7 +75,7 @@ namespace UnityEngine
         {
             FrameCount++;
             Keys.Clear(); Keys.UnionWith(NextKeys); NextKeys.Clear();
-            Tapped = _nextTap; _nextTap = false;
+            (Tapped, Touched) = (_nextTap, _nextTouch); _nextTap = _nextTouch = false;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.realtime += FrameTime;

@@ -27,7 +27,9 @@ namespace UnityEngine
     {
         public static bool GetKeyDown(KeyCode key) => Host.Keys.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && Host.Tapped;
-        public static Touch GetTouch(int index) => new Touch { fingerId = index };
+        public static int touchCount => Host.Touched ? 1 : 0;
+        public static Touch GetTouch(int index) =>
+            index < touchCount ? new Touch { fingerId = index } : throw new ArgumentException("Index out of bounds.");
     }
 
     public static class Debug
