@@ -30,7 +30,7 @@ public class PoolManager : MonoBehaviour
                 {
                     for (int i = 0; i < PoolDB.PrespawnAmmount; i++)
                     {
-                        GameObject temp = Instantiate(poolItem.PoolGameObject, _poolItemsParent.position, Quaternion.identity) as GameObject;
+                        GameObject temp = Instantiate(poolItem.PoolGameObject, _poolItemsParent.position, Quaternion.identity);
 
                         if (temp)
                         {
@@ -77,7 +77,7 @@ public class PoolManager : MonoBehaviour
             if (temp != null)
             {
 
-                result = Instantiate(temp.PoolGameObject, _poolItemsParent.position, Quaternion.identity) as GameObject;
+                result = Instantiate(temp.PoolGameObject, _poolItemsParent.position, Quaternion.identity);
                 if (result)
                 {
                     result.name = temp.ItemName;

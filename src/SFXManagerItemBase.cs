@@ -49,7 +49,7 @@ public class SFXManagerItemBase : MonoBehaviour
 
     public virtual void SfxManagerOnMusicVolumeChanged(SFXManager sfxManager)
     {
-        MAudioSource.volume = sfxManager.GetMusicVolume() * (_volumeInPercentage / 100f); ;
+        MAudioSource.volume = sfxManager.GetMusicVolume() * (_volumeInPercentage / 100f);
     }
 
     public virtual void SfxManagerOnSoundVolumeChanged(SFXManager sfxManager)
@@ -170,7 +170,7 @@ public class SFXManagerItemBase : MonoBehaviour
                     Debug.LogWarning("Not set logic for type:" + Audiotype, this);
                     break;
             }
-            MAudioSource.volume = tempVolume * (volumeInPercentage / 100f); ;
+            MAudioSource.volume = tempVolume * (volumeInPercentage / 100f);
         }
         else
         {
