@@ -17,11 +17,9 @@ public class ComposeCoContinueGame : ComposeComponent
     private string iosGameId = "IOS_GAME_ID";
     private void Start()
     {
-        string gameId = null;
-             gameId = androidGameId;
         if (Advertisement.isSupported && !Advertisement.isInitialized)
         {
-            Advertisement.Initialize(gameId, testMode);
+            Advertisement.Initialize(androidGameId, testMode);
         }
     }
 
@@ -71,7 +69,6 @@ public class ComposeCoContinueGame : ComposeComponent
     {
         PlayerPrefs.SetString("IsWatchAd", "true");
         PlayerPrefs.Save();
-        int scores = PlayerPrefs.GetInt("GameCurScores", 0);
         yield return new WaitForSecondsRealtime(0.1f);
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }

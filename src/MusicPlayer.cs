@@ -54,8 +54,6 @@ public class MusicPlayer : MonoBehaviour
     {
         AudioEnabled = state;
 
-        var elements = GetComponentsInChildren<MusicPlayerElement>();
-
         if (AudioStateChanged != null)
         {
             AudioStateChanged(state);

@@ -127,9 +127,7 @@ public class RoadPart : MonoBehaviour
                 if(trafficCar != null && trafficCarWp != null)
                 {
                     _uniqueRandSpawnPoint = spawnPoints[i];
-                    trafficCar.transform.position = new Vector3(_uniqueRandSpawnPoint.position.x,
-                                                                _uniqueRandSpawnPoint.position.y,
-                                                                _uniqueRandSpawnPoint.position.z);
+                    trafficCar.transform.position = _uniqueRandSpawnPoint.position;
                     trafficCar.SetActive(true);
                     trafficCarWp.transform.position = _uniqueRandSpawnPoint.position + new Vector3(0.0f, 0.0f, 5.0f);
                     trafficCarWp.SetActive(true);
