@@ -43,8 +43,8 @@ public class CarTrafficComponent : MonoBehaviour
         {
             // The integer Random.Range excludes the upper bound, so every index from 0 to Length -
             // 1 can be picked.
-            Texture2D bodyText = CarTextures[Random.Range(0, CarTextures.Length)];
-            TargetRenderer.material.SetTexture("_MainTex",bodyText);
+            Texture2D bodyTexture = CarTextures[Random.Range(0, CarTextures.Length)];
+            TargetRenderer.material.SetTexture("_MainTex",bodyTexture);
         }
     }
 

@@ -7,7 +7,7 @@ public class CarsSelector : MonoBehaviour
 
     public int SelectedCarIndex = 1;
 
-    public int SelectPreviewCar()
+    public int SelectPreviousCar()
     {
         SelectedCarIndex--;
         if (SelectedCarIndex <= 0)

@@ -35,7 +35,7 @@ public class ComposeBtnSelectCar : ComposeComponent
         {
             case SelectType.SelectPrevCar:
             {
-                cars.SelectPreviewCar();
+                cars.SelectPreviousCar();
                 break;
             }
 

@@ -72,9 +72,9 @@ public class UIPanelRadar : MonoBehaviour
 /// <returns></returns>
     int ComparisonByDistance(RoadPartPolicePost post1, RoadPartPolicePost post2)
     {
-        float discx = Vector3.Distance(post1.transform.position, _selectedCar.transform.position);
-        float discy = Vector3.Distance(post2.transform.position, _selectedCar.transform.position);
-        return discx.CompareTo(discy);
+        float distance1 = Vector3.Distance(post1.transform.position, _selectedCar.transform.position);
+        float distance2 = Vector3.Distance(post2.transform.position, _selectedCar.transform.position);
+        return distance1.CompareTo(distance2);
     }
 
     void Update()
