@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityStandardAssets.Utility;
 using Xunit;
 
-// Jobs 10 to 21: the game scene of the example, driven by the host's input.
+// The game scene of the example, driven by the host's input.
 public class GameTests : HostTest
 {
     private static float[] RoadPartsZ() =>

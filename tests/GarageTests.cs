@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1 to 9: the start scene and the garage, from the example's scenes.
+// The start scene and the garage, from the example's scenes.
 public class StartTests : HostTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs 22 and 23: SFXManager and TasksManager, started from a call.
+// SFXManager and TasksManager, started from a call.
 public class SfxManagerTests : HostTest
 {
     [Fact]
